@@ -8,7 +8,6 @@ using Sellerix.ByteParser.DataTypes;
 using Sellerix.Storage.Filesystem;
 using Sellerix.Storage.Interfaces;
 using Sellerix.Storage.Interfaces.Items;
-using Sellerix.Types;
 using System.IO;
 using System.Text;
 

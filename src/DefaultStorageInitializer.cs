@@ -1,5 +1,6 @@
 using System;
 using Microsoft.Extensions.Logging;
+using Microsoft.Extensions.Logging.Abstractions;
 using Sellerix.Storage.Interfaces;
 
 namespace Sellerix.Storage.Client
@@ -29,7 +30,7 @@ namespace Sellerix.Storage.Client
             Environment = environment;
             BranchId = defaultBranchId;
 
-            _storagePersistence = new BinaryStoragePersistence();
+            _storagePersistence = new BinaryStoragePersistence(NullLogger<BinaryStoragePersistence>.Instance);
             _storagePersistence.SetEnvironmentAndBranch(Environment, BranchId);
             InstanceCache = new StorageInstanceCache();
             StorageInstance = new StorageInstance(StoragePersistence, InstanceCache, logger);
