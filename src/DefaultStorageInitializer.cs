@@ -55,9 +55,8 @@ namespace Sellerix.Storage.Client
         public static DefaultStorageInitializer Initialize(string environment, ILogger<StorageInstance> logger, string language = "EN", int? branchId = null)
         {
             // Reuses the current global initializer only when both environment and branch match. A
-            // null branchId compares as 0, not as the default of 1, so a null call never matches
-            // and builds a new initializer each time.
-            if (environment == s_storageInitializer?.Environment && branchId.GetValueOrDefault() == s_storageInitializer.StorageContext.BranchId)
+            // null branchId compares as the default branch 1.
+            if (environment == s_storageInitializer?.Environment && (branchId ?? 1) == s_storageInitializer?.StorageContext.BranchId)
                 return s_storageInitializer;
 
             // With no branchId given, the branch defaults to 1.

@@ -21,5 +21,17 @@ namespace Sellerix.Storage.Client.Tests
 
             Assert.Equal(new byte[] { 5 }, ((TestGrid)Storage.GetGrid(typeof(TestGrid))).Value);
         }
+
+        [Fact]
+        public void InitializeReusesTheGlobalInitializerUntilTheBranchChanges()
+        {
+            var logger = NullLogger<StorageInstance>.Instance;
+            var first = DefaultStorageInitializer.Initialize("reuse", logger);
+
+            Assert.Same(first, DefaultStorageInitializer.Initialize("reuse", logger));
+            var branchTwo = DefaultStorageInitializer.Initialize("reuse", logger, branchId: 2);
+            Assert.NotSame(first, branchTwo);
+            Assert.Equal(2, branchTwo.StorageContext.BranchId);
+        }
     }
 }
