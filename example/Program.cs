@@ -7,19 +7,15 @@ using Sellerix.Storage.Client.Example;
 
 var initializer = new DefaultStorageInitializer("example", 1, NullLogger<StorageInstance>.Instance);
 
-void StoreBranch(string message, string other)
+void StoreBranch(string message)
 {
-    initializer.StoragePersistence.SaveKeys(new Dictionary<long, byte[]>
-    {
-        [MessageGrid.MessageKey] = Encoding.UTF8.GetBytes(message),
-        [2] = Encoding.UTF8.GetBytes(other),
-    }, 1);
+    initializer.StoragePersistence.SaveKeys(new Dictionary<long, byte[]> { [MessageGrid.MessageKey] = Encoding.UTF8.GetBytes(message) }, 1);
     initializer.StoragePersistence.Store();
 }
 
-StoreBranch("hello from branch 1", "another entry of branch 1");
+StoreBranch("hello from branch 1");
 initializer.UpdateBranch(2);
-StoreBranch("hello from branch 2", "another entry of branch 2");
+StoreBranch("hello from branch 2");
 initializer.UpdateBranch(1);
 
 DefaultStorageInitializer.Initialize(initializer);
