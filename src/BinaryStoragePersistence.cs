@@ -19,12 +19,12 @@ namespace Sellerix.Storage.Client {
     public class BinaryStoragePersistence : IStoragePersistence {
         private const string StorageExt = "bytes";
         private const string StorageFolder = "Storage";
-        private const string VersionFileSufix = "_version";
+        private const string VersionFileSuffix = "_version";
         private const string ResourcesDirectory = "Assets/Resources";
 
         private string _environment;
         private int? _branchId;
-        private string _persistenPath;
+        private string _persistentPath;
         private BinaryStorageDTO _binaryStorageDTO;
         private readonly ILogger<BinaryStoragePersistence> _logger;
 
@@ -48,7 +48,7 @@ namespace Sellerix.Storage.Client {
             // ".bytes" in the Storage folder.
             var fileName  = branchId.HasValue ? $"{environment}_{branchId.Value}" : environment ?? "";
             var localFile = $"{fileName}.{StorageExt}";
-            _persistenPath = Path.Combine(StorageFolder, localFile);
+            _persistentPath = Path.Combine(StorageFolder, localFile);
             LoadLocal();
         }
 
@@ -56,8 +56,8 @@ namespace Sellerix.Storage.Client {
             // Requires SetEnvironmentAndBranch to have run first, since only loading creates the
             // data object. The same holds for Remove, SaveKey and SaveKeys.
             var bytes = _binaryStorageDTO.ToBytes();
-            if (!string.IsNullOrEmpty(_persistenPath)) {
-                SaveToFile(_persistenPath, bytes);
+            if (!string.IsNullOrEmpty(_persistentPath)) {
+                SaveToFile(_persistentPath, bytes);
             }
         }
 
@@ -146,7 +146,7 @@ namespace Sellerix.Storage.Client {
                 return System.IO.File.ReadAllBytes(filePath);
             }
 
-            var bytes = LoadBytes(_persistenPath);
+            var bytes = LoadBytes(_persistentPath);
             // A missing file yields empty data at version 0. Empty or undecodable bytes are
             // handled the same way below.
             _binaryStorageDTO  = bytes == default ? DefaultBinaryStorageDTO : ByteBinaryStorageDto(bytes);
